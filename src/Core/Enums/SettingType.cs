@@ -1,0 +1,17 @@
+namespace TorroVia.Core.Enums
+{
+    public enum SettingType
+    {
+        ChromeAntiPhishing,
+        ChromeSendBrowsingDataToGoogle,
+        ChromeSendCrashReport,
+        ChromeSendUrl,
+        ChromeSubmitWrongUrl,
+        ChromiumAutoFillPaymentInfo,
+        ChromiumAutoFillAddresses,
+        ChromiumDoNotTrack,
+        ChromiumSavePasswords,
+        ChromiumSpellingCheck,
+        ChromiumPaymentInfoCheck
+    }
+}
