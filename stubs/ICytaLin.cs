@@ -1,4 +1,4 @@
-// Stand-in for the maker's logging interface, which no registry serves; the tool's program hands its logger in.
+// Stand-in for the maker's logging interface (no registry serves it); the tool hands its logger in.
 using System;
 
 namespace CytaLin.Commons.Interfaces

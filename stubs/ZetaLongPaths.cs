@@ -1,4 +1,4 @@
-// Stand-in for the ZetaLongPaths package, which no registry serves: the members called, forwarding to System.IO.
+// Stand-in for the ZetaLongPaths package (no registry serves it): the two members called, on System.IO.
 using System.IO;
 
 namespace ZetaLongPaths

@@ -35,7 +35,7 @@ namespace TorroVia.Chrome.Tests
 
         public IEnumerable<string> CookieDomainsToKeep => new[] { @"example.com" };
 
-        public void Error(string message, Exception exception)
+        void ICytaLin.Error(string message, Exception exception)
         {
         }
 
@@ -69,10 +69,11 @@ namespace TorroVia.Chrome.Tests
         [Fact]
         public void FindsChrome()
         {
+            var uninstall = Registry.LocalMachine.CreateSubKey(UninstallKey);
             Assert.False(_browser.IsInstalled());
-            Registry.LocalMachine.CreateSubKey(UninstallKey).SetValue(@"InstallLocation", @"C:\Chrome\Application\");
+            uninstall.SetValue(@"InstallLocation", @"C:\Chrome\Application\");
             Assert.True(_browser.IsInstalled());
-            Registry.LocalMachine.CreateSubKey(UninstallKey).SetValue(@"DisplayVersion", @"120.0.2");
+            uninstall.SetValue(@"DisplayVersion", @"120.0.2");
             Assert.Equal(@"120.0.2", _browser.GetVersion());
 
             var chrome = Path.Combine(Profile(), @"chrome");
@@ -91,14 +92,14 @@ namespace TorroVia.Chrome.Tests
             Assert.True(Setting(@"enable_do_not_track").SetValue(true));
             Assert.Contains(@"""enable_do_not_track"":true", File.ReadAllText(Path.Combine(profile, @"Preferences")));
 
-            // Browsing data is settable only while anti-phishing, its parent, is on, and not with enhanced safe browsing.
+            // The parent rule, then the enhanced safe browsing rule.
             Assert.True(Setting(@"safebrowsing.enabled").SetValue(false));
             Assert.False(Setting(@"safebrowsing.scout_reporting_enabled").SetValue(true));
             File.WriteAllText(Path.Combine(profile, @"Preferences"), @"{""safebrowsing"":{""enhanced"":true}}");
             var browsingData = Setting(@"safebrowsing.scout_reporting_enabled");
             Assert.True(browsingData.Value && !browsingData.IsSettable());
 
-            // Crash reporting needs its registry key and Local State.
+            // Crash reporting needs its registry key.
             var crashReport = Setting(@"user_experience_metrics.reporting_enabled");
             File.WriteAllText(Path.Combine(profile, @"..", @"Local State"), @"{}");
             Assert.False(crashReport.SetValue(true));
@@ -110,6 +111,7 @@ namespace TorroVia.Chrome.Tests
         [Fact]
         public void TurnsOffPreferencesSync()
         {
+            Assert.False(_browser.DisablePreferencesSync());
             Profile(preferences: @"{""sync"":{""requested"":true}}");
             Assert.True(_browser.IsPreferencesSyncEnabled() && _browser.DisablePreferencesSync());
             Assert.False(_browser.IsPreferencesSyncEnabled());
@@ -173,7 +175,7 @@ namespace TorroVia.Chrome.Tests
 
             Assert.True(_browser.Clean());
             Assert.False(Directory.Exists(Path.Combine(profile, @"Cache")));
-            Assert.Equal(@"0", Sql(Path.Combine(profile, @"History"), @"SELECT COUNT(*) FROM visits, urls UNION SELECT COUNT(*) FROM downloads, downloads_url_chains"));
+            Assert.Equal(@"0", Sql(Path.Combine(profile, @"History"), @"SELECT COUNT(*) FROM (SELECT * FROM visits UNION ALL SELECT * FROM urls UNION ALL SELECT * FROM downloads UNION ALL SELECT * FROM downloads_url_chains)"));
             Assert.Equal(@"www.example.com", Sql(Path.Combine(profile, @"Network", @"Cookies"), @"SELECT group_concat(host_key) FROM cookies"));
         }
 

@@ -81,7 +81,6 @@ namespace TorroVia.Chromium.Helper
         private List<string> GetLinkPaths()
         {
             var taskBar = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Microsoft\Internet Explorer\Quick Launch\User Pinned\TaskBar");
-
             return new[] { Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), Environment.GetFolderPath(Environment.SpecialFolder.StartMenu), taskBar }
                 .Where(Directory.Exists).SelectMany(f => Directory.GetFiles(f, @"*.lnk", SearchOption.AllDirectories))
                 .Where(l => Path.GetFileName(l).IndexOf(_browsername, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
