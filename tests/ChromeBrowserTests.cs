@@ -73,8 +73,8 @@ namespace TorroVia.Chrome.Tests
             Assert.False(_browser.IsInstalled());
             uninstall.SetValue(@"InstallLocation", @"C:\Chrome\Application\");
             Assert.True(_browser.IsInstalled());
-            uninstall.SetValue(@"DisplayVersion", @"120.0.2");
-            Assert.Equal(@"120.0.2", _browser.GetVersion());
+            uninstall.SetValue(@"DisplayVersion", @"1.2");
+            Assert.Equal(@"1.2", _browser.GetVersion());
 
             var chrome = Path.Combine(Profile(), @"chrome");
             File.Copy(@"/bin/sleep", chrome);
