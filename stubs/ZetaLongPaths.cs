@@ -1,4 +1,4 @@
-// Stand-in for the ZetaLongPaths package (no registry serves it): the two members called, on System.IO.
+// Stand-in for ZetaLongPaths (no registry serves it): the two members called, on System.IO.
 using System.IO;
 
 namespace ZetaLongPaths

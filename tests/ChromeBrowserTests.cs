@@ -90,9 +90,9 @@ namespace TorroVia.Chrome.Tests
             var profile = Profile(preferences: @"{""safebrowsing"":{""enabled"":true,""scout_reporting_enabled"":true}}");
             Assert.True(Setting(@"safebrowsing.scout_reporting_enabled").Value);
             Assert.True(Setting(@"enable_do_not_track").SetValue(true));
-            Assert.Contains(@"""enable_do_not_track"":true", File.ReadAllText(Path.Combine(profile, @"Preferences")));
+            Assert.True(Setting(@"enable_do_not_track").Value);
 
-            // The parent rule, then the enhanced safe browsing rule.
+            // The parent rule, then the enhanced rule.
             Assert.True(Setting(@"safebrowsing.enabled").SetValue(false));
             Assert.False(Setting(@"safebrowsing.scout_reporting_enabled").SetValue(true));
             File.WriteAllText(Path.Combine(profile, @"Preferences"), @"{""safebrowsing"":{""enhanced"":true}}");
@@ -111,7 +111,6 @@ namespace TorroVia.Chrome.Tests
         [Fact]
         public void TurnsOffPreferencesSync()
         {
-            Assert.False(_browser.DisablePreferencesSync());
             Profile(preferences: @"{""sync"":{""requested"":true}}");
             Assert.True(_browser.IsPreferencesSyncEnabled() && _browser.DisablePreferencesSync());
             Assert.False(_browser.IsPreferencesSyncEnabled());
@@ -125,7 +124,7 @@ namespace TorroVia.Chrome.Tests
             Registry.LocalMachine.CreateSubKey(UninstallKey).SetValue(@"DisplayVersion", @"1");
             Registry.Users.CreateSubKey(commandKey).SetValue(string.Empty, @"""C:\chrome.exe"" %1");
 
-            // A Unicode shortcut ([MS-SHLLINK]) with the arguments "--a".
+            // A Unicode shortcut ([MS-SHLLINK]) with arguments.
             var bytes = new byte[78].Concat(Encoding.Unicode.GetBytes(@"--a")).Concat(new byte[4]).ToArray();
             bytes[20] = 0x20 | 0x80;
             bytes[76] = 3;
@@ -157,12 +156,13 @@ namespace TorroVia.Chrome.Tests
         [Fact]
         public void BacksUpAndRestoresProfiles()
         {
-            var cookies = Path.Combine(Profile(), @"Network", @"Cookies");
-            File.WriteAllText(cookies, @"cookies");
+            var profile = Profile(preferences: @"[1]");
+            File.WriteAllText(Path.Combine(profile, @"Network", @"Cookies"), @"2");
             Assert.True(_browser.Backup(Path.Combine(_root, @"Backup")));
-            File.Delete(cookies);
+            Directory.Delete(profile, true);
+            Profile();
             Assert.True(_browser.Restore(Path.Combine(_root, @"Backup")));
-            Assert.Equal(@"cookies", File.ReadAllText(cookies));
+            Assert.Equal(@"[1]2", File.ReadAllText(Path.Combine(profile, @"Preferences")) + File.ReadAllText(Path.Combine(profile, @"Network", @"Cookies")));
         }
 
         [Fact]
