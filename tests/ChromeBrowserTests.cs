@@ -175,7 +175,7 @@ namespace TorroVia.Chrome.Tests
 
             Assert.True(_browser.Clean());
             Assert.False(Directory.Exists(Path.Combine(profile, @"Cache")));
-            Assert.Equal(@"0", Sql(Path.Combine(profile, @"History"), @"SELECT COUNT(*) FROM (SELECT * FROM visits UNION ALL SELECT * FROM urls UNION ALL SELECT * FROM downloads UNION ALL SELECT * FROM downloads_url_chains)"));
+            Assert.Null(Sql(Path.Combine(profile, @"History"), @"SELECT * FROM visits UNION SELECT * FROM urls UNION SELECT * FROM downloads UNION SELECT * FROM downloads_url_chains"));
             Assert.Equal(@"www.example.com", Sql(Path.Combine(profile, @"Network", @"Cookies"), @"SELECT group_concat(host_key) FROM cookies"));
         }
 

@@ -96,23 +96,24 @@ namespace TorroVia.Chrome.Models
         {
             // Both lookups try the current user's hive first and fall back to the machine hive, so
             // a per-user install wins over a machine-wide one.
-            var registryKey = RegistryViewHelper.Get32BitOr64BitRegistryKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\chrome.exe", Microsoft.Win32.RegistryHive.CurrentUser) ?? RegistryViewHelper.Get32BitOr64BitRegistryKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\chrome.exe", Microsoft.Win32.RegistryHive.LocalMachine);
-            var installRegistryKey = RegistryViewHelper.Get32BitOr64BitRegistryKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\Google Chrome", Microsoft.Win32.RegistryHive.CurrentUser) ?? RegistryViewHelper.Get32BitOr64BitRegistryKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\Google Chrome", Microsoft.Win32.RegistryHive.LocalMachine);
+            using (var registryKey = RegistryViewHelper.Get32BitOr64BitRegistryKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\chrome.exe", Microsoft.Win32.RegistryHive.CurrentUser) ?? RegistryViewHelper.Get32BitOr64BitRegistryKey(@"Software\Microsoft\Windows\CurrentVersion\App Paths\chrome.exe", Microsoft.Win32.RegistryHive.LocalMachine))
+            using (var installRegistryKey = RegistryViewHelper.Get32BitOr64BitRegistryKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\Google Chrome", Microsoft.Win32.RegistryHive.CurrentUser) ?? RegistryViewHelper.Get32BitOr64BitRegistryKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\Google Chrome", Microsoft.Win32.RegistryHive.LocalMachine))
+            {
+                var installPath = installRegistryKey?.GetValue("InstallLocation");
 
-            var installPath = installRegistryKey?.GetValue("InstallLocation");
+                // The uninstall entry's InstallLocation is preferred; the App Paths Path value is used
+                // only when that is missing.
+                if (installRegistryKey != null && installPath != null)
+                    return RemoveInstallPathSuffix(installPath);
 
-            // The uninstall entry's InstallLocation is preferred; the App Paths Path value is used
-            // only when that is missing.
-            if (installRegistryKey != null && installPath != null)
-                return RemoveInstallPathSuffix(installPath);
+                var path = registryKey?.GetValue("Path");
 
-            var path = registryKey?.GetValue("Path");
+                if (registryKey != null && path != null)
+                    return RemoveInstallPathSuffix(path);
 
-            if (registryKey != null && path != null)
-                return RemoveInstallPathSuffix(path);
-
-            // Null means neither registry source gave a location.
-            return null;
+                // Null means neither registry source gave a location.
+                return null;
+            }
         }
 
         /// <summary>
